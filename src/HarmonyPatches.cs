@@ -58,7 +58,7 @@ namespace LORRIVEX
             {
                 return;
             }
-            if (__instance.health.State != PawnHealthState.Dead)
+            if (__instance.health.State != PawnHealthState.Mobile)
             {
                 return;
             }
