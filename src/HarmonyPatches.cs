@@ -1,12 +1,8 @@
-using System.Reflection;
 using RimWorld;
-using System.Reflection.Emit;
 using Verse;
 using Verse.AI;
 using Verse.AI.Group;
 using HarmonyLib;
-using UnityEngine;
-using System.Xml.Serialization;
 
 namespace LORRIVEX
 {

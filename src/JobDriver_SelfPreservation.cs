@@ -1,10 +1,7 @@
 using RimWorld;
-using System.CodeDom;
 using System.Collections.Generic;
-using UnityEngine;
 using Verse;
 using Verse.AI;
-using Verse.AI.Group;
 
 namespace LORRIVEX
 {
