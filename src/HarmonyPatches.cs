@@ -15,11 +15,11 @@ namespace LORRIVEX
             var harmony = new Harmony("rimworld.murmur.esp");
 
             // Looked up by name, so renaming the method breaks the patch.
-            var postamble = new HarmonyMethod(typeof(HarmonyPatches).GetMethod("TryGiveJob_PostFix"));
+            var postfix = new HarmonyMethod(typeof(HarmonyPatches).GetMethod("TryGiveJob_PostFix"));
 
             // Runs after each time damage is applied to any pawn.
-            var primary2 = AccessTools.Method(typeof(Pawn), "PostApplyDamage");
-            harmony.Patch(primary2, null, postamble);
+            var original = AccessTools.Method(typeof(Pawn), "PostApplyDamage");
+            harmony.Patch(original, null, postfix);
         }
 
         /// <summary>
