@@ -24,7 +24,7 @@ namespace LORRIVEX
                 {
                     who = pawn.Name.ToStringShort;
                 }
-                else if (pawn.Name != null)
+                else
                 {
                     who = pawn.Name.ToString();
                 }
